@@ -1,0 +1,233 @@
+using Microsoft.JScript;
+using System;
+using System.Runtime.CompilerServices;
+using System.Xml;
+using System.Xml.Xsl;
+using System.Xml.XPath;
+using Microsoft.JScript.Vsa;
+
+[CompilerGlobalScopeAttribute()]
+public class ImportScope : GlobalScope
+{
+    internal static RegExpObject OpenTagPattern;
+    internal static RegExpObject CloseTagPattern;
+    public ImportScope(GlobalScope outerScope) : 
+            base(outerScope, outerScope.engine)
+    {
+    }
+
+    public object ImportNamespaces()
+    {
+        Microsoft.JScript.Import.JScriptImport("System", engine);
+        Microsoft.JScript.Import.JScriptImport("System.Collections", engine);
+        Microsoft.JScript.Import.JScriptImport("System.Text", engine);
+        Microsoft.JScript.Import.JScriptImport("System.Text.RegularExpressions", engine);
+        Microsoft.JScript.Import.JScriptImport("System.Xml", engine);
+        Microsoft.JScript.Import.JScriptImport("System.Xml.Xsl", engine);
+        Microsoft.JScript.Import.JScriptImport("System.Xml.XPath", engine);
+        Microsoft.JScript.Package.JScriptPackage("System", engine);
+        return null;
+    }
+}
+namespace System.Xml.Xsl.CompiledQuery
+{
+    [Serializable()]
+    public class Script1 : INeedEngine
+    {
+        [NonSerialized()]
+        private VsaEngine vsaREngine;
+
+        private void InitGlobals()
+        {
+        }
+
+        public virtual object PodzielStringi(object str, object count)
+        {
+            bool test = true;
+            Equality tempBinOp_0 = new Equality((int)JSToken.Equal);
+            LateBinding lateBinding_2 = new LateBinding("split", null);
+            LateBinding lateBinding_4 = new LateBinding("length", null);
+            Relational tempBinOp_1 = new Relational((int)JSToken.LessThan);
+            LateBinding lateBinding_6 = new LateBinding("length", null);
+            Relational tempBinOp_3 = new Relational((int)JSToken.GreaterThan);
+            LateBinding lateBinding_8 = new LateBinding("length", null);
+            NumericBinary numBinOp_2 = new NumericBinary((int)JSToken.Divide);
+            LateBinding lateBinding_10 = new LateBinding("substring", null);
+            NumericBinary numBinOp_3 = new NumericBinary((int)JSToken.Multiply);
+            NumericBinary numBinOp_4 = new NumericBinary((int)JSToken.Multiply);
+            Relational tempBinOp_5 = new Relational((int)JSToken.LessThan);
+            try
+            {
+                if (tempBinOp_0.EvaluateEquality(str, ""))
+                    return "";
+                else
+                {
+                    Object temp_0 = str;
+                    lateBinding_2.obj = Microsoft.JScript.Convert.ToObject(str, ((INeedEngine)this).GetEngine());
+                    Object wordTab = lateBinding_2.Call(new object[] { " " }, false, false, ((INeedEngine)this).GetEngine());
+                    lateBinding_4.obj = Microsoft.JScript.Convert.ToObject(wordTab, ((INeedEngine)this).GetEngine());
+                    Object tempVar_5 = lateBinding_4.GetNonMissingValue();
+                    bool addSpace = false;
+                    {
+                        double i = (double)0;
+                        while (tempBinOp_1.EvaluateRelational((double)i, tempVar_5) < 0)
+                        {
+                            Relational tempBinOp_2 = tempBinOp_3;
+                            lateBinding_6.obj = Microsoft.JScript.Convert.ToObject(LateBinding.CallValue(((IActivationObject)((INeedEngine)this).GetEngine().ScriptObjectStackTop()).GetDefaultThisObject(), wordTab, new object[] { (double)i }, false, true, ((INeedEngine)this).GetEngine()), ((INeedEngine)this).GetEngine());
+                            if (tempBinOp_2.EvaluateRelational(lateBinding_6.GetNonMissingValue(), count) > 0)
+                            {
+                                Object wordNew = "";
+                                NumericBinary numBinOp_0 = numBinOp_2;
+                                lateBinding_8.obj = Microsoft.JScript.Convert.ToObject(LateBinding.CallValue(((IActivationObject)((INeedEngine)this).GetEngine().ScriptObjectStackTop()).GetDefaultThisObject(), wordTab, new object[] { (double)i }, false, true, ((INeedEngine)this).GetEngine()), ((INeedEngine)this).GetEngine());
+                                double tempVar_0 = MathObject.floor(Microsoft.JScript.Convert.ToNumber(numBinOp_0.EvaluateNumericBinary(lateBinding_8.GetNonMissingValue(), count)));
+                                {
+                                    double j = (double)0;
+                                    while (j < tempVar_0 + 1)
+                                    {
+                                        String temp_1 = Microsoft.JScript.Convert.ToString(wordNew, true);
+                                        lateBinding_10.obj = Microsoft.JScript.Convert.ToObject(LateBinding.CallValue(((IActivationObject)((INeedEngine)this).GetEngine().ScriptObjectStackTop()).GetDefaultThisObject(), wordTab, new object[] { (double)i }, false, true, ((INeedEngine)this).GetEngine()), ((INeedEngine)this).GetEngine());
+                                        wordNew = ((temp_1 + Microsoft.JScript.Convert.ToString(lateBinding_10.Call(new object[] { numBinOp_3.EvaluateNumericBinary((double)j, count), numBinOp_4.EvaluateNumericBinary(j + 1, count) }, false, false, ((INeedEngine)this).GetEngine()), true)) + " ");
+                                        j += 1;
+                                    }
+                                }
+                                LateBinding.SetIndexedPropertyValueStatic(wordTab, new Object[] { (double)i }, wordNew);
+                                addSpace = true;
+                            }
+                            i += 1;
+                        }
+                    }
+                    if (addSpace == test)
+                    {
+                        temp_0 = "";
+                        {
+                            double i = (double)0;
+                            while (tempBinOp_5.EvaluateRelational((double)i, tempVar_5) < 0)
+                            {
+                                temp_0 = ((Microsoft.JScript.Convert.ToString(temp_0, true) + " ") + Microsoft.JScript.Convert.ToString(LateBinding.CallValue(((IActivationObject)((INeedEngine)this).GetEngine().ScriptObjectStackTop()).GetDefaultThisObject(), wordTab, new object[] { (double)i }, false, true, ((INeedEngine)this).GetEngine()), true));
+                                i += 1;
+                            }
+                        }
+                    }
+                    return insertBreaks(removeTags(temp_0));
+                }
+            }
+            catch (Exception e)
+            {
+                Object exc = Microsoft.JScript.Try.JScriptExceptionValue(e, ((INeedEngine)this).GetEngine());
+                return insertBreaks(removeTags(str));
+            }
+        }
+
+        public virtual object removeTags(object str)
+        {
+            LateBinding lateBinding_0 = new LateBinding("replace", null);
+            ((INeedEngine)this).GetEngine();
+            if (((Object)(ImportScope.OpenTagPattern)) == ((Object)(null)))
+                ImportScope.OpenTagPattern = ((RegExpObject)(((INeedEngine)this).GetEngine().GetOriginalRegExpConstructor().Construct("<", true, true, false)));
+            LateBinding lateBinding_1 = new LateBinding("replace", null);
+            ((INeedEngine)this).GetEngine();
+            if (((Object)(ImportScope.CloseTagPattern)) == ((Object)(null)))
+                ImportScope.CloseTagPattern = ((RegExpObject)(((INeedEngine)this).GetEngine().GetOriginalRegExpConstructor().Construct(">", true, true, false)));
+            Object temp_1;
+            try
+            {
+                Object temp_0 = str;
+                lateBinding_0.obj = Microsoft.JScript.Convert.ToObject(temp_0, ((INeedEngine)this).GetEngine());
+                temp_0 = lateBinding_0.Call(new object[] { ImportScope.OpenTagPattern, "&lt;" }, false, false, ((INeedEngine)this).GetEngine());
+                lateBinding_1.obj = Microsoft.JScript.Convert.ToObject(temp_0, ((INeedEngine)this).GetEngine());
+                temp_0 = lateBinding_1.Call(new object[] { ImportScope.CloseTagPattern, "&gt;" }, false, false, ((INeedEngine)this).GetEngine());
+                temp_1 = temp_0;
+            }
+            catch (Exception e)
+            {
+                Object exc = Microsoft.JScript.Try.JScriptExceptionValue(e, ((INeedEngine)this).GetEngine());
+                temp_1 = str;
+            }
+            return temp_1;
+        }
+
+        public virtual object insertBreaks(object str)
+        {
+            LateBinding lateBinding_0 = new LateBinding("split", null);
+            LateBinding lateBinding_1 = new LateBinding("length", null);
+            Relational tempBinOp_0 = new Relational((int)JSToken.LessThan);
+            Object temp_1;
+            try
+            {
+                lateBinding_0.obj = Microsoft.JScript.Convert.ToObject(str, ((INeedEngine)this).GetEngine());
+                Object lines = lateBinding_0.Call(new object[] { "\n" }, false, false, ((INeedEngine)this).GetEngine());
+                Object temp_0 = LateBinding.CallValue(((IActivationObject)((INeedEngine)this).GetEngine().ScriptObjectStackTop()).GetDefaultThisObject(), lines, new object[] { (double)0 }, false, true, ((INeedEngine)this).GetEngine());
+                {
+                    double i = (double)1;
+                    while (true)
+                    {
+                        Relational tempBinOp_1 = tempBinOp_0;
+                        Object temp_2 = i;
+                        lateBinding_1.obj = Microsoft.JScript.Convert.ToObject(lines, ((INeedEngine)this).GetEngine());
+                        if (!(tempBinOp_1.EvaluateRelational(temp_2, lateBinding_1.GetNonMissingValue()) < 0))
+                            break;
+                        temp_0 = ((Microsoft.JScript.Convert.ToString(temp_0, true) + "<br/>") + Microsoft.JScript.Convert.ToString(LateBinding.CallValue(((IActivationObject)((INeedEngine)this).GetEngine().ScriptObjectStackTop()).GetDefaultThisObject(), lines, new object[] { (double)i }, false, true, ((INeedEngine)this).GetEngine()), true));
+                        i += 1;
+                    }
+                }
+                temp_1 = temp_0;
+            }
+            catch (Exception e)
+            {
+                Object exc = Microsoft.JScript.Try.JScriptExceptionValue(e, ((INeedEngine)this).GetEngine());
+                temp_1 = str;
+            }
+            return temp_1;
+        }
+
+        public virtual object intToString(object number)
+        {
+            LateBinding lateBinding_0 = new LateBinding("length", null);
+            NumericBinary numBinOp_0 = new NumericBinary((int)JSToken.Modulo);
+            Relational tempBinOp_0 = new Relational((int)JSToken.LessThan);
+            Equality tempBinOp_1 = new Equality((int)JSToken.Equal);
+            Plus tempBinOp_2 = new Plus();
+            LateBinding lateBinding_1 = new LateBinding("charAt", null);
+            Plus tempBinOp_3 = new Plus();
+            Object stringNumber = ("" + Microsoft.JScript.Convert.ToString(number, true));
+            Object temp_0 = "";
+            lateBinding_0.obj = Microsoft.JScript.Convert.ToObject(stringNumber, ((INeedEngine)this).GetEngine());
+            Object temp_1 = lateBinding_0.GetNonMissingValue();
+            Object numAdd = numBinOp_0.EvaluateNumericBinary(temp_1, 3);
+            {
+                double i = (double)0;
+                while (tempBinOp_0.EvaluateRelational((double)i, temp_1) < 0)
+                {
+                    if (tempBinOp_1.EvaluateEquality((double)i, numAdd))
+                    {
+                        temp_0 = (Microsoft.JScript.Convert.ToString(temp_0, true) + " ");
+                        numAdd = tempBinOp_2.EvaluatePlus(numAdd, 3);
+                    }
+                    Plus tempBinOp_4 = tempBinOp_3;
+                    Object temp_3 = temp_0;
+                    lateBinding_1.obj = Microsoft.JScript.Convert.ToObject(stringNumber, ((INeedEngine)this).GetEngine());
+                    temp_0 = tempBinOp_4.EvaluatePlus(temp_3, lateBinding_1.Call(new object[] { i }, false, false, ((INeedEngine)this).GetEngine()));
+                    i += 1;
+                }
+            }
+            Object temp_2 = temp_0;
+            return temp_2;
+        }
+        public Script1()
+        {
+            InitGlobals();
+        }
+
+        VsaEngine INeedEngine.GetEngine()
+        {
+            if (vsaREngine == null)
+                vsaREngine = VsaEngine.CreateEngineWithType(typeof(Script1).TypeHandle);
+            return vsaREngine;
+        }
+
+        void INeedEngine.SetEngine(VsaEngine engine)
+        {
+            this.vsaREngine = engine;
+        }
+    }
+}
