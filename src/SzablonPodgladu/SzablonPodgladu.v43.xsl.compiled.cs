@@ -43,7 +43,6 @@ namespace System.Xml.Xsl.CompiledQuery
 
         public virtual object PodzielStringi(object str, object count)
         {
-            bool test = true;
             Equality tempBinOp_0 = new Equality((int)JSToken.Equal);
             LateBinding lateBinding_2 = new LateBinding("split", null);
             LateBinding lateBinding_4 = new LateBinding("length", null);
@@ -72,21 +71,18 @@ namespace System.Xml.Xsl.CompiledQuery
                         double i = (double)0;
                         while (tempBinOp_1.EvaluateRelational((double)i, tempVar_5) < 0)
                         {
-                            Relational tempBinOp_2 = tempBinOp_3;
                             lateBinding_6.obj = Microsoft.JScript.Convert.ToObject(LateBinding.CallValue(((IActivationObject)((INeedEngine)this).GetEngine().ScriptObjectStackTop()).GetDefaultThisObject(), wordTab, new object[] { (double)i }, false, true, ((INeedEngine)this).GetEngine()), ((INeedEngine)this).GetEngine());
-                            if (tempBinOp_2.EvaluateRelational(lateBinding_6.GetNonMissingValue(), count) > 0)
+                            if (tempBinOp_3.EvaluateRelational(lateBinding_6.GetNonMissingValue(), count) > 0)
                             {
                                 Object wordNew = "";
-                                NumericBinary numBinOp_0 = numBinOp_2;
                                 lateBinding_8.obj = Microsoft.JScript.Convert.ToObject(LateBinding.CallValue(((IActivationObject)((INeedEngine)this).GetEngine().ScriptObjectStackTop()).GetDefaultThisObject(), wordTab, new object[] { (double)i }, false, true, ((INeedEngine)this).GetEngine()), ((INeedEngine)this).GetEngine());
-                                double tempVar_0 = MathObject.floor(Microsoft.JScript.Convert.ToNumber(numBinOp_0.EvaluateNumericBinary(lateBinding_8.GetNonMissingValue(), count)));
+                                double tempVar_0 = MathObject.floor(Microsoft.JScript.Convert.ToNumber(numBinOp_2.EvaluateNumericBinary(lateBinding_8.GetNonMissingValue(), count)));
                                 {
                                     double j = (double)0;
                                     while (j < tempVar_0 + 1)
                                     {
-                                        String temp_1 = Microsoft.JScript.Convert.ToString(wordNew, true);
                                         lateBinding_10.obj = Microsoft.JScript.Convert.ToObject(LateBinding.CallValue(((IActivationObject)((INeedEngine)this).GetEngine().ScriptObjectStackTop()).GetDefaultThisObject(), wordTab, new object[] { (double)i }, false, true, ((INeedEngine)this).GetEngine()), ((INeedEngine)this).GetEngine());
-                                        wordNew = ((temp_1 + Microsoft.JScript.Convert.ToString(lateBinding_10.Call(new object[] { numBinOp_3.EvaluateNumericBinary((double)j, count), numBinOp_4.EvaluateNumericBinary(j + 1, count) }, false, false, ((INeedEngine)this).GetEngine()), true)) + " ");
+                                        wordNew = ((Microsoft.JScript.Convert.ToString(wordNew, true) + Microsoft.JScript.Convert.ToString(lateBinding_10.Call(new object[] { numBinOp_3.EvaluateNumericBinary((double)j, count), numBinOp_4.EvaluateNumericBinary(j + 1, count) }, false, false, ((INeedEngine)this).GetEngine()), true)) + " ");
                                         j += 1;
                                     }
                                 }
@@ -96,7 +92,7 @@ namespace System.Xml.Xsl.CompiledQuery
                             i += 1;
                         }
                     }
-                    if (addSpace == test)
+                    if (addSpace)
                     {
                         temp_0 = "";
                         {
@@ -122,11 +118,11 @@ namespace System.Xml.Xsl.CompiledQuery
         {
             LateBinding lateBinding_0 = new LateBinding("replace", null);
             ((INeedEngine)this).GetEngine();
-            if (((Object)(ImportScope.OpenTagPattern)) == ((Object)(null)))
+            if (ImportScope.OpenTagPattern == null)
                 ImportScope.OpenTagPattern = ((RegExpObject)(((INeedEngine)this).GetEngine().GetOriginalRegExpConstructor().Construct("<", true, true, false)));
             LateBinding lateBinding_1 = new LateBinding("replace", null);
             ((INeedEngine)this).GetEngine();
-            if (((Object)(ImportScope.CloseTagPattern)) == ((Object)(null)))
+            if (ImportScope.CloseTagPattern == null)
                 ImportScope.CloseTagPattern = ((RegExpObject)(((INeedEngine)this).GetEngine().GetOriginalRegExpConstructor().Construct(">", true, true, false)));
             Object temp_1;
             try
@@ -161,10 +157,8 @@ namespace System.Xml.Xsl.CompiledQuery
                     double i = (double)1;
                     while (true)
                     {
-                        Relational tempBinOp_1 = tempBinOp_0;
-                        Object temp_2 = i;
                         lateBinding_1.obj = Microsoft.JScript.Convert.ToObject(lines, ((INeedEngine)this).GetEngine());
-                        if (!(tempBinOp_1.EvaluateRelational(temp_2, lateBinding_1.GetNonMissingValue()) < 0))
+                        if (!(tempBinOp_0.EvaluateRelational(i, lateBinding_1.GetNonMissingValue()) < 0))
                             break;
                         temp_0 = ((Microsoft.JScript.Convert.ToString(temp_0, true) + "<br/>") + Microsoft.JScript.Convert.ToString(LateBinding.CallValue(((IActivationObject)((INeedEngine)this).GetEngine().ScriptObjectStackTop()).GetDefaultThisObject(), lines, new object[] { (double)i }, false, true, ((INeedEngine)this).GetEngine()), true));
                         i += 1;
@@ -203,15 +197,12 @@ namespace System.Xml.Xsl.CompiledQuery
                         temp_0 = (Microsoft.JScript.Convert.ToString(temp_0, true) + " ");
                         numAdd = tempBinOp_2.EvaluatePlus(numAdd, 3);
                     }
-                    Plus tempBinOp_4 = tempBinOp_3;
-                    Object temp_3 = temp_0;
                     lateBinding_1.obj = Microsoft.JScript.Convert.ToObject(stringNumber, ((INeedEngine)this).GetEngine());
-                    temp_0 = tempBinOp_4.EvaluatePlus(temp_3, lateBinding_1.Call(new object[] { i }, false, false, ((INeedEngine)this).GetEngine()));
+                    temp_0 = tempBinOp_3.EvaluatePlus(temp_0, lateBinding_1.Call(new object[] { i }, false, false, ((INeedEngine)this).GetEngine()));
                     i += 1;
                 }
             }
-            Object temp_2 = temp_0;
-            return temp_2;
+            return temp_0;
         }
         public Script1()
         {
