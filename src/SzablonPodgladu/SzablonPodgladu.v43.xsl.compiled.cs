@@ -65,21 +65,21 @@ namespace System.Xml.Xsl.CompiledQuery
                     lateBinding_2.obj = Microsoft.JScript.Convert.ToObject(str, ((INeedEngine)this).GetEngine());
                     Object wordTab = lateBinding_2.Call(new object[] { " " }, false, false, ((INeedEngine)this).GetEngine());
                     lateBinding_4.obj = Microsoft.JScript.Convert.ToObject(wordTab, ((INeedEngine)this).GetEngine());
-                    Object tempVar_5 = lateBinding_4.GetNonMissingValue();
+                    Object wordCount = lateBinding_4.GetNonMissingValue();
                     bool addSpace = false;
                     {
                         double i = (double)0;
-                        while (tempBinOp_1.EvaluateRelational((double)i, tempVar_5) < 0)
+                        while (tempBinOp_1.EvaluateRelational((double)i, wordCount) < 0)
                         {
                             lateBinding_6.obj = Microsoft.JScript.Convert.ToObject(LateBinding.CallValue(((IActivationObject)((INeedEngine)this).GetEngine().ScriptObjectStackTop()).GetDefaultThisObject(), wordTab, new object[] { (double)i }, false, true, ((INeedEngine)this).GetEngine()), ((INeedEngine)this).GetEngine());
                             if (tempBinOp_3.EvaluateRelational(lateBinding_6.GetNonMissingValue(), count) > 0)
                             {
                                 Object wordNew = "";
                                 lateBinding_8.obj = Microsoft.JScript.Convert.ToObject(LateBinding.CallValue(((IActivationObject)((INeedEngine)this).GetEngine().ScriptObjectStackTop()).GetDefaultThisObject(), wordTab, new object[] { (double)i }, false, true, ((INeedEngine)this).GetEngine()), ((INeedEngine)this).GetEngine());
-                                double tempVar_0 = MathObject.floor(Microsoft.JScript.Convert.ToNumber(numBinOp_2.EvaluateNumericBinary(lateBinding_8.GetNonMissingValue(), count)));
+                                double lastPiece = MathObject.floor(Microsoft.JScript.Convert.ToNumber(numBinOp_2.EvaluateNumericBinary(lateBinding_8.GetNonMissingValue(), count)));
                                 {
                                     double j = (double)0;
-                                    while (j < tempVar_0 + 1)
+                                    while (j < lastPiece + 1)
                                     {
                                         lateBinding_10.obj = Microsoft.JScript.Convert.ToObject(LateBinding.CallValue(((IActivationObject)((INeedEngine)this).GetEngine().ScriptObjectStackTop()).GetDefaultThisObject(), wordTab, new object[] { (double)i }, false, true, ((INeedEngine)this).GetEngine()), ((INeedEngine)this).GetEngine());
                                         wordNew = ((Microsoft.JScript.Convert.ToString(wordNew, true) + Microsoft.JScript.Convert.ToString(lateBinding_10.Call(new object[] { numBinOp_3.EvaluateNumericBinary((double)j, count), numBinOp_4.EvaluateNumericBinary(j + 1, count) }, false, false, ((INeedEngine)this).GetEngine()), true)) + " ");
@@ -97,7 +97,7 @@ namespace System.Xml.Xsl.CompiledQuery
                         temp_0 = "";
                         {
                             double i = (double)0;
-                            while (tempBinOp_5.EvaluateRelational((double)i, tempVar_5) < 0)
+                            while (tempBinOp_5.EvaluateRelational((double)i, wordCount) < 0)
                             {
                                 temp_0 = ((Microsoft.JScript.Convert.ToString(temp_0, true) + " ") + Microsoft.JScript.Convert.ToString(LateBinding.CallValue(((IActivationObject)((INeedEngine)this).GetEngine().ScriptObjectStackTop()).GetDefaultThisObject(), wordTab, new object[] { (double)i }, false, true, ((INeedEngine)this).GetEngine()), true));
                                 i += 1;
